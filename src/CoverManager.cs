@@ -31,7 +31,7 @@ public class CoverManager : MonoBehaviour
                 // Forward here means the cover is nearer the player than the querying position.
                 bool ForwardOfPlayer = Vector3.Distance(CoverInfo[i].CoverTransform.position, PlayerManager.Instance.PlayerPosition) < Vector3.Distance(Position, PlayerManager.Instance.PlayerPosition) ? true : false;
 
-                if (Vector3.Distance(Position, CoverInfo[i].CoverTransform.position) < CurClosestDistance || (ClosestCoverIndex < 0 && (ForwardOfPlayer || !RequireForward)))
+                if ((ForwardOfPlayer || !RequireForward) && (ClosestCoverIndex < 0 || distance < CurClosestDistance))
                 {
                     ClosestCoverIndex = i;
                     CurClosestDistance = distance;

@@ -340,22 +340,47 @@ public class PlayerManager : MonoBehaviour
 	public void UpdateSpawnPositions(bool FullEnter = true)
 	{
 		GameObject NewSpawn;
+		ShipHandler NewShip = null;
+		
+		// A full enter removes the last level's ships.
+		if (FullEnter)
+		{
+			if (ActiveShips != null)
+				foreach (ShipHandler OldShip in ActiveShips)
+					Destroy(OldShip.gameObject);
+			ActiveShips = new List<ShipHandler>();
+		}
 		
 		switch (GamemodeManager.Instance.CurrentMode)
 		{
 		case GamemodeManager.Modes.Soldier:
+		case GamemodeManager.Modes.Zombie:
+		case GamemodeManager.Modes.Beach:
 			{
 				foreach (LevelDataHandler SpawnPos in LevelDataManager.Instance.GetCurrentLevelTransforms())
 				{
 					if (!SpawnPos.IsPlayerSpawn)
 					{
-						if (FullEnter)
+						// Zombies are spawned by SpawnNextPos instead.
+						if (FullEnter && GamemodeManager.Instance.CurrentMode != GamemodeManager.Modes.Zombie)
 						{
+							// In Beach mode each spawn gets a ship, numbered in spawn order, with the
+							// soldier aboard.
+							if (GamemodeManager.Instance.CurrentMode == GamemodeManager.Modes.Beach)
+							{
+								NewShip = (Instantiate(ShipPrefab, SpawnPos.transform.position, SpawnPos.transform.rotation) as GameObject).GetComponent<ShipHandler>();
+								NewShip.ShipID = ActiveShips.Count;
+								ActiveShips.Add(NewShip);
+							}
+							
 							NewSpawn = Instantiate(Random.Range(0f,1f) > 0.5f ? AIPrefab_1 : AIPrefab_2, 	 
-								SpawnPos.transform.position,
+								NewShip != null ? NewShip.transform.position : SpawnPos.transform.position,
 								SpawnPos.transform.rotation) as GameObject;
+							
+							if (NewShip != null)
+								NewSpawn.transform.parent = NewShip.transform;
 						
-							EnemyManager.Instance.SpawnEnemies(NewSpawn, null); 
+							EnemyManager.Instance.SpawnEnemies(NewSpawn, NewShip); 
 								
 							TotalAITargets += 1;
 						}

@@ -96,17 +96,17 @@ public class SkinnedMeshCombiner : MonoBehaviour {
         int Index = 0;
         int Offset = 0;
         // Walks the vertices in combine order and moves to the next rect after each renderer's
-        // count. With counts 100 and 50, vertices 0 to 100 take rect 0 and 101 onward take rect 1.
+        // count. With counts 100 and 50, vertices 0 to 99 take rect 0 and 100 onward take rect 1.
         for (int i = 0; i < UVs.Length; i++)
         {
-            UVs[i].x = Mathf.Lerp(Packs[Index].xMin, Packs[Index].xMax, OldUVs[i].x);
-            UVs[i].y = Mathf.Lerp(Packs[Index].yMin, Packs[Index].yMax, OldUVs[i].y);
-            
             if (i >= Indexes[Index] + Offset)
             {
                 Offset += Indexes[Index];
                 Index++;
             }
+            
+            UVs[i].x = Mathf.Lerp(Packs[Index].xMin, Packs[Index].xMax, OldUVs[i].x);
+            UVs[i].y = Mathf.Lerp(Packs[Index].yMin, Packs[Index].yMax, OldUVs[i].y);
         }
  
         // Texture + Material

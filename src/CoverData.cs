@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CoverData
+{
+	public Transform CoverTransform;
+	public bool CoverInUse;
+}
