@@ -8,6 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
+	const string Usage = "commands: wait SECONDS, shoot ID POINTS, fall, exit, key UpArrow|DownArrow|Space|T, drag DX DY";
 	static Scene World;
 	static Dictionary<UILabel, string> Shown = new Dictionary<UILabel, string>();
 	static Dictionary<GameObject, bool> ScreensShown = new Dictionary<GameObject, bool>();
@@ -36,35 +37,42 @@ public static class Program
 			if (words.Length == 0)
 				continue;
 			Console.WriteLine("> " + line.Trim());
-			switch (words[0])
+			try
 			{
-				case "wait":
-					for (int i = 0; i < Mathf.CeilToInt(float.Parse(words[1]) / Host.FrameTime - 0.001f); i++)
-					{
-						Host.Step();
-						PrintChanges();
-					}
-					PrintWorld();
-					break;
-				case "shoot":
-					int id = int.Parse(words[1]);
-					if (id < 0 || id >= EnemyManager.Instance.Enemies.Count)
-					{
-						Console.WriteLine("no soldier " + id);
-						break;
-					}
-					PlayerManager.Instance.AddScore(int.Parse(words[2]));
-					EnemyManager.Instance.Enemies[id].KillAI();
-					break;
-				case "fall": PlayerManager.Instance.ResetPlayerPosition(); break;
-				case "exit": PlayerManager.Instance.PlayerExitLevel(true); break;
-				case "key": Host.PressKey(Enum.Parse<KeyCode>(words[1])); break;
-				case "drag": World.UIRootObject.SendMessage("OnDrag", new Vector2(float.Parse(words[1]), float.Parse(words[2]))); break;
-				default: Console.WriteLine("commands: wait SECONDS, shoot ID POINTS, fall, exit, key NAME, drag DX DY"); break;
+				RunCommand(words);
+			}
+			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+			{
+				Console.WriteLine(Usage + " (" + e.Message + ")");
 			}
 			PrintChanges();
 		}
 		return 0;
+	}
+
+	static void RunCommand(string[] words)
+	{
+		switch (words[0])
+		{
+			case "wait":
+				for (int i = 0; i < Mathf.CeilToInt(float.Parse(words[1]) / Host.FrameTime - 0.001f); i++)
+				{
+					Host.Step();
+					PrintChanges();
+				}
+				PrintWorld();
+				break;
+			case "shoot":
+				EnemyHandler target = EnemyManager.Instance.Enemies[int.Parse(words[1])];
+				PlayerManager.Instance.AddScore(int.Parse(words[2]));
+				target.KillAI();
+				break;
+			case "fall": PlayerManager.Instance.ResetPlayerPosition(); break;
+			case "exit": PlayerManager.Instance.PlayerExitLevel(true); break;
+			case "key": Host.PressKey(Enum.Parse<KeyCode>(words[1])); break;
+			case "drag": World.UIRootObject.SendMessage("OnDrag", new Vector2(float.Parse(words[1]), float.Parse(words[2]))); break;
+			default: Console.WriteLine(Usage); break;
+		}
 	}
 
 	static void PrintChanges()
