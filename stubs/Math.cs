@@ -106,7 +106,6 @@ namespace UnityEngine
 				float ey = (float)Math.Atan2(m02, m22), ez = (float)Math.Atan2(m10, m11);
 				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
 			}
-			set { this = Euler(value); }
 		}
 		static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
 
@@ -177,8 +176,6 @@ namespace UnityEngine
 		float[] m;
 		float[] M { get { return m ?? (m = new float[16]); } }
 		public float this[int row, int column] { get { return M[row * 4 + column]; } set { M[row * 4 + column] = value; } }
-
-		public static Matrix4x4 identity { get { return TRS(Vector3.zero, Quaternion.identity, Vector3.one); } }
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{

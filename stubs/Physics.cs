@@ -5,10 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Collider : Component
-	{
-		public bool enabled = true;
-	}
+	public class Collider : Component { }
 
 	public class BoxCollider : Collider
 	{
@@ -50,7 +47,7 @@ namespace UnityEngine
 			Vector3 d = direction.normalized;
 			float best = maxDistance;
 			foreach (BoxCollider box in Host.Objects.ToList().Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
-														.SelectMany(g => g.Components.OfType<BoxCollider>()).Where(b => b.enabled))
+														.SelectMany(g => g.Components.OfType<BoxCollider>()))
 			{
 				Bounds b = box.WorldBox;
 				float enter = float.NegativeInfinity, exit = float.PositiveInfinity;

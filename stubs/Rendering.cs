@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material material;
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		/// <summary>Set by the host when a camera starts or stops seeing the renderer.</summary>

@@ -40,9 +40,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return Children.Count; } }
-		public Transform GetChild(int index) { return Children[index]; }
-
 		public Matrix4x4 localToWorldMatrix
 		{
 			get

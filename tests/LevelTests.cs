@@ -41,6 +41,14 @@ public class LevelTests
 		Assert.Equal("Level 2 - Time: 00:00", Player.LevelNumberDisplay.text);
 		Assert.False(GamemodeManager.Instance.isInGame);
 		Assert.Empty(EnemyManager.Instance.Enemies);
+
+		// Beach levels get 180 s plus 8 s a level.
+		scene = Play.Start(Modes.Beach, 1);
+		Host.Run(187.9f);
+		Assert.Equal("Level 2 - Time: 00:01", Player.LevelNumberDisplay.text);
+		Assert.False(scene.Screens[1].activeSelf);
+		Host.Run(0.2f);
+		Assert.True(scene.Screens[1].activeSelf);
 	}
 
 	[Fact]
