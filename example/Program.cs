@@ -55,11 +55,7 @@ public static class Program
 		switch (words[0])
 		{
 			case "wait":
-				for (int i = 0; i < Mathf.CeilToInt(float.Parse(words[1]) / Host.FrameTime - 0.001f); i++)
-				{
-					Host.Step();
-					PrintChanges();
-				}
+				Host.Run(float.Parse(words[1]), PrintChanges);
 				PrintWorld();
 				break;
 			case "shoot":

@@ -43,10 +43,11 @@ public class LevelDataManager : MonoBehaviour
 			if (Visited.Contains(Point.position))
 				continue;
 			
-			if (Vector3.Distance(Position, Point.position) < NearestDistance)
+			float Distance = Vector3.Distance(Position, Point.position);
+			if (Distance < NearestDistance)
 			{
 				Nearest = Point.position;
-				NearestDistance = Vector3.Distance(Position, Point.position);
+				NearestDistance = Distance;
 			}
 		}
 		
