@@ -66,7 +66,10 @@ public static class Program
 			case "fall": PlayerManager.Instance.ResetPlayerPosition(); break;
 			case "exit": PlayerManager.Instance.PlayerExitLevel(true); break;
 			case "key": Host.PressKey(Enum.Parse<KeyCode>(words[1])); break;
-			case "drag": World.UIRootObject.SendMessage("OnDrag", new Vector2(float.Parse(words[1]), float.Parse(words[2]))); break;
+			case "drag":
+				World.UIRootObject.SendMessage("OnDrag", new Vector2(float.Parse(words[1]), float.Parse(words[2])));
+				Console.WriteLine("  camera rotation " + PlayerManager.Instance.MainCamera.transform.eulerAngles);
+				break;
 			default: Console.WriteLine(Usage); break;
 		}
 	}
@@ -98,5 +101,8 @@ public static class Program
 			foreach (ShipHandler ship in PlayerManager.Instance.ActiveShips)
 				if (ship != null)
 					Console.WriteLine("  ship " + ship.ShipID + ": at " + ship.transform.position + ", moving " + ship.IsShipMoving + ", ramps open " + ship.AreRampsFullyOpen());
+		float angle = World.TestRamp.transform.localEulerAngles.x;
+		Console.WriteLine("  test ramp: angle " + (angle > 180 ? angle - 360 : angle).ToString("F1") + ", fully open " + World.TestRamp.IsFullyOpen + ", fully closed " + World.TestRamp.IsFullyClosed);
+		Console.WriteLine("  animation tester: clip " + (Array.Find(new[] { "Idle", "T-pose" }, World.AnimationTester.GetComponent<Animation>().IsPlaying) ?? "none"));
 	}
 }

@@ -19,6 +19,7 @@ public class Scene
 	public List<GameObject> Screens = new List<GameObject>();
 	public Light Sun;
 	public UpdateSelfRopePositions Rope;
+	public RampController TestRamp;
 	public GameObject Character, AnimationTester, LevelSelect, UIRootObject;
 
 	GameObject Make(string name, Transform parent, Vector3 position = new Vector3())
@@ -207,7 +208,8 @@ public class Scene
 			levels.Levels.Add(level);
 		}
 
-		// Props: a rope, a character of two skinned meshes, and an animation tester.
+		// Props: a rope, a character of two skinned meshes, an animation tester, and beside it a ramp in
+		// test mode, high enough that its tip meets no ground.
 		s.Rope = s.Add<UpdateSelfRopePositions>("Rope", root);
 		s.Rope.gameObject.AddComponent<Renderer>();
 		s.Rope.LeftLineRenderer = s.Add<LineRenderer>("LeftRope", s.Rope.transform);
@@ -225,8 +227,10 @@ public class Scene
 		s.AnimationTester = s.Make("AnimationTester", root);
 		Animation testerAnimation = s.AnimationTester.AddComponent<Animation>();
 		testerAnimation.AddClip(new AnimationClip { length = 2 }, "Idle");
-		testerAnimation.AddClip(new AnimationClip { length = 1 }, "T-pose");
+		testerAnimation.AddClip(new AnimationClip { length = 3 }, "T-pose");
 		s.AnimationTester.AddComponent<DebugTestAnimations>();
+		s.TestRamp = s.Ramp("TestRamp", root, new Vector3(5, 10, 0), 20, ground);
+		s.TestRamp.TestMode = true;
 
 		s.Root.SetActive(true);
 		return s;

@@ -36,6 +36,8 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return Current != null; } }
 
+		public bool IsPlaying(string name) { return Current != null && Current.name == name; }
+
 		/// <summary>Starts the clip from its beginning; false when there is no clip of that name.</summary>
 		public bool Play(string animation)
 		{

@@ -107,7 +107,7 @@ namespace UnityEngine
 				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
 			}
 		}
-		static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
+		static float Wrap(float a) { a %= 360f; a = a < 0 ? a + 360f : a; return a < 360f ? a : 0; }
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)

@@ -106,9 +106,7 @@ public class ModeTests
 	[Fact]
 	public void RampsMoveAtTheirRateWithinTheirAnglesOnTestKeys()
 	{
-		Play.Start(Modes.Beach, 1);
-		RampController ramp = Player.ActiveShips[2].SmallRampController;
-		ramp.TestMode = true;
+		RampController ramp = Play.Start(Modes.Beach, 1).TestRamp;
 		Host.Step();
 		Assert.True(ramp.IsFullyClosed);
 
@@ -123,9 +121,9 @@ public class ModeTests
 		Host.PressKey(KeyCode.DownArrow);
 		Host.Run(3);
 		Assert.True(ramp.IsFullyOpen);
-		Assert.Equal(0, ramp.transform.localEulerAngles.x, 3);
+		Assert.Equal(20, ramp.transform.localEulerAngles.x, 3);
 		Host.PressKey(KeyCode.UpArrow);
-		Host.Run(3.2f);
+		Host.Run(4);
 		Assert.True(ramp.IsFullyClosed);
 		Assert.Equal(285, ramp.transform.localEulerAngles.x, 3);
 	}
