@@ -607,7 +607,8 @@ public class EnemyHandler : MonoBehaviour
                     if (IsPlayerInLineOfSight())
                     {
                         UpdateStamina(Time.deltaTime * Random.Range(0f, 0.2f));
-                        SetAnimation("Standing firing 1", true, true);
+                        // A reload is not cut short: firing is queued behind it instead.
+                        SetAnimation("Standing firing 1", true, !IsPlayingAnimation("Reload_rifle"));
                     }
                     else if(!NoSightAnimState)
                     {
@@ -657,7 +658,9 @@ public class EnemyHandler : MonoBehaviour
                     {
                         if (DestAngle <= -135)
                         {
-                            SetAnimation("Walk backwards (gun up)", true, true);
+                            // The override only starts the clip; with Idle queued behind it, a
+                            // second override would restart it every frame.
+                            SetAnimation("Walk backwards (gun up)", true, !IsAnimationScheduled("Walk backwards (gun up)", false));
                             SetAnimation("Idle 1 (gun down)", true, false);
                         }
                         // Between -135 and -45

@@ -137,6 +137,7 @@ public class PlayerManager : MonoBehaviour
 			CurZombieWave = 1;
 			
 			TotalSpawnedCurWave = 0;
+			CurSpawnID = 0;
 			TotalTimeInLevel = 0;
 			HasHintedCloseSoldiers = false;
 			TimeSinceCloseSoldiers = 0;

@@ -35,6 +35,9 @@ public class RampController : MonoBehaviour {
     {
         IsOpening = WantedOpen;
         IsClosing = !WantedOpen;
+
+        if (!WantedOpen)
+            RampFullyOpenOverride = false;
     }
 
     public void StopRamp()
@@ -58,7 +61,7 @@ public class RampController : MonoBehaviour {
         }
 
         // The override latches once the ramp tip touches ground, so the ramp counts as open from
-        // then on even short of FullOpenAngle; nothing here clears it.
+        // then on even short of FullOpenAngle, until it is asked to close.
         IsFullyOpen = CurAngle >= FullOpenAngle || RampFullyOpenOverride ? true : false;
         IsFullyClosed = CurAngle <= FullClosedAngle ? true : false;
 
@@ -70,9 +73,9 @@ public class RampController : MonoBehaviour {
             CurAngle = Mathf.Clamp(CurAngle, FullClosedAngle, FullOpenAngle);
             transform.localEulerAngles = new Vector3(CurAngle, 0, 0);
 
-            // Casts downward from the ramp's far end. A ground hit stops the motion at whatever
-            // angle it has reached.
-            if (Physics.Raycast(transform.position + transform.forward * ObjZSize * transform.lossyScale.z, -transform.up, ObjYSize * transform.lossyScale.z, GroundLayerMask))
+            // Casts downward from the ramp's far end while opening. A ground hit stops the motion
+            // at whatever angle it has reached.
+            if (IsOpening && Physics.Raycast(transform.position + transform.forward * ObjZSize * transform.lossyScale.z, -transform.up, ObjYSize * transform.lossyScale.z, GroundLayerMask))
             {
                 StopRamp();
                 RampFullyOpenOverride = true;

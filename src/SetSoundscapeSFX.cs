@@ -24,16 +24,18 @@ public class SetSoundscapeSFX : MonoBehaviour
 	
 	public void UpdateSFXSoundscape()
 	{
+		// A fade still running is stopped, and the new one goes on from its volume.
+		StopAllCoroutines();
 		StartCoroutine(FadeSwitchAudio());
 	}
 	
 	/// <summary>
-	/// Fades out over about one second, swaps the clip at silence, then fades back in over about
+	/// Fades out within about one second, swaps the clip at silence, then fades back in over about
 	/// another second.
 	/// </summary>
 	IEnumerator FadeSwitchAudio()
 	{
-		float VolumeSet = 1f;
+		float VolumeSet = SelfSource.volume;
 		while (VolumeSet > 0f)
 		{
 			VolumeSet = Mathf.Clamp(VolumeSet - Time.deltaTime, 0f, 1f);

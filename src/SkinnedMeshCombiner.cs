@@ -55,6 +55,10 @@ public class SkinnedMeshCombiner : MonoBehaviour {
             {
                 Textures.Add(Render.renderer.material.mainTexture as Texture2D);
             }
+            else
+            {
+                Textures.Add(Texture2D.whiteTexture);
+            }
  
             // Combine Instances
             CombineInstance CombineInstance = new CombineInstance();
@@ -62,7 +66,7 @@ public class SkinnedMeshCombiner : MonoBehaviour {
             // Holds the vertex count per renderer and drives the UV rect switching below. The
             // array is sized by the submesh total, so there is at least one slot per renderer.
             Indexes[i] = CombineInstance.mesh.vertexCount;
-            CombineInstance.transform = Render.transform.localToWorldMatrix;
+            CombineInstance.transform = transform.worldToLocalMatrix * Render.transform.localToWorldMatrix;
             Combines.Add(CombineInstance);
  
             Destroy(Render.gameObject);
@@ -74,19 +78,20 @@ public class SkinnedMeshCombiner : MonoBehaviour {
         {
             // Bind poses come from the bones' pose at Start, so the children must still be in that
             // pose when this runs.
-            BindPoses.Add(Bones[i].worldToLocalMatrix * transform.worldToLocalMatrix);
+            BindPoses.Add(Bones[i].worldToLocalMatrix * transform.localToWorldMatrix);
         }
  
         // New SkinnedMeshRenderer
         SkinnedMeshRenderer SMR = gameObject.AddComponent<SkinnedMeshRenderer>();
         SMR.sharedMesh = new Mesh();
         // Merging submeshes gives the single submesh that the one material below expects. The
-        // matrices bake each child's world transform into the vertices.
+        // matrices bake each child's transform relative to this object into the vertices.
         SMR.sharedMesh.CombineMeshes(Combines.ToArray(), true, true);
  
         // Texture Packing
         Texture2D Tex = new Texture2D(128, 128);
-        // Packs follows the order of Textures, one rect for each renderer that had a main texture.
+        // Packs follows the order of Textures, one rect for each renderer; one without a main
+        // texture gets a white one.
         Rect[] Packs = Tex.PackTextures(Textures.ToArray(), 0);
  
         // UV Re-assignment

@@ -228,6 +228,8 @@ namespace UnityEngine
 			Host.Advance(c);
 			return c;
 		}
+
+		public void StopAllCoroutines() { Host.Coroutines.RemoveAll(c => c.Owner == this); }
 	}
 
 	public class Coroutine

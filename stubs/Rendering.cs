@@ -35,6 +35,7 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public static Texture2D whiteTexture { get; } = new Texture2D(4, 4);
 
 		/// <summary>Places the textures side by side in this one and returns their rects, normalised.</summary>
 		public Rect[] PackTextures(Texture2D[] textures, int padding)

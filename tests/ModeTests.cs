@@ -41,6 +41,11 @@ public class ModeTests
 		Assert.Equal(new Vector3(40, 4, 40), EnemyManager.Instance.Enemies[0].transform.position);
 		Host.Run(1);
 		Assert.Equal(3, EnemyManager.Instance.Enemies.Count);
+
+		// Level 0 has fewer spawn points; its spawning starts again from its first.
+		Scene.EnterLevel(Modes.Zombie, 0);
+		Host.Step();
+		Assert.Equal(new Vector3(0, 0, 30), EnemyManager.Instance.Enemies[0].transform.position);
 	}
 
 	[Fact]
@@ -126,6 +131,16 @@ public class ModeTests
 		Host.Run(4);
 		Assert.True(ramp.IsFullyClosed);
 		Assert.Equal(285, ramp.transform.localEulerAngles.x, 3);
+
+		// Near the ground it stops where its tip meets it, and still closes from there.
+		ramp.transform.position = new Vector3(5, 1, 0);
+		Host.PressKey(KeyCode.DownArrow);
+		Host.Run(4);
+		Assert.True(ramp.IsFullyOpen);
+		Assert.InRange(ramp.transform.localEulerAngles.x, 1, 19);
+		Host.PressKey(KeyCode.UpArrow);
+		Host.Run(4);
+		Assert.True(ramp.IsFullyClosed && !ramp.IsFullyOpen);
 	}
 
 	[Fact]

@@ -144,6 +144,7 @@ public class PropTests
 	public void SkinnedMeshesCombineIntoOneAtlasedRenderer()
 	{
 		Scene scene = Play.Start(Modes.Soldier, 1);
+		scene.Character.transform.position = new Vector3(3, 0, 0);
 		Host.Step();
 
 		SkinnedMeshRenderer combined = Assert.Single(scene.Character.GetComponentsInChildren<SkinnedMeshRenderer>());
@@ -158,6 +159,16 @@ public class PropTests
 		Assert.All(mesh.uv.Take(4), uv => Assert.InRange(uv.x, 0, 2 / 3f));
 		Assert.All(mesh.uv.Skip(4), uv => Assert.InRange(uv.x, 2 / 3f, 1));
 		Assert.Equal(96, ((Texture2D)combined.sharedMaterial.mainTexture).width);
+		// Skinned by its bone, Head's first vertex is back where Head had it.
+		Assert.Equal(new Vector3(3, 2, 0), combined.bones[2].localToWorldMatrix.MultiplyPoint3x4(mesh.bindposes[2].MultiplyPoint3x4(mesh.vertices[4])));
+
+		// A part without a texture takes a white one in the atlas.
+		scene = Play.Start(Modes.Soldier, 1);
+		scene.Character.GetComponentInChildren<SkinnedMeshRenderer>().material.mainTexture = null;
+		Host.Step();
+		combined = scene.Character.GetComponent<SkinnedMeshRenderer>();
+		Assert.Equal(36, ((Texture2D)combined.sharedMaterial.mainTexture).width);
+		Assert.All(combined.sharedMesh.uv.Skip(4), uv => Assert.InRange(uv.x, 4 / 36f, 1));
 	}
 
 	[Fact]

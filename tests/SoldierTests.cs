@@ -48,12 +48,33 @@ public class SoldierTests
 		Host.Run(2);
 		Assert.True(PlayerManager.Instance.PlayerHealth < 1 || PlayerManager.Instance.SelfAudioSource.clip == PlayerManager.Instance.BulletWhistleSFX);
 
+		// After 30 shots the reload plays through before firing goes on.
+		Assert.True(Play.Until(() => soldier.IsPlayingAnimation("Reload_rifle"), 40));
+		Assert.Equal(soldier.AIGunReload, soldier.SelfGunAudioSource.clip);
+		Host.Run(1);
+		Assert.True(soldier.IsPlayingAnimation("Reload_rifle"));
+		Assert.True(Play.Until(() => soldier.IsPlayingAnimation("Standing firing 1"), 1));
+
 		// Out of sight: a gesture, then after 6 s a move to 20 units from the player.
 		PlayerManager.Instance.transform.position = new Vector3(0, 1.5f, -500);
 		string[] gestures = { "Point_forward(gun_down)", "un-jam", "Crouch idle (gun down, knee)" };
 		Assert.True(Play.Until(() => gestures.Any(soldier.IsPlayingAnimation), 3));
 		Assert.True(Play.Until(() => soldier.SelfAgent.hasPath, 8));
 		Assert.Equal(20, Vector3.Distance(soldier.SelfAgent.destination, PlayerManager.Instance.PlayerPosition), 1);
+	}
+
+	[Fact]
+	public void EngagedSoldierWalksBackwardsToADestinationBehindIt()
+	{
+		Play.Start(Modes.Soldier, 1);
+		Host.Run(0.1f);
+
+		// Facing the player, the patrol point at (-30, 0, 60) lies behind on the left.
+		PlayerManager.Instance.PlayerPosition = new Vector3(30, 1.5f, 50);
+		Soldier(0).AlertEnemyFull();
+		Host.Run(1);
+		Assert.True(Soldier(0).IsPlayingAnimation("Walk backwards (gun up)"));
+		Assert.InRange(Soldier(0).SelfAnimation["Walk backwards (gun up)"].time, 0.9f, 1.1f);
 	}
 
 	[Fact]
