@@ -9,7 +9,7 @@ public class LevelTests
 	[Fact]
 	public void SoldierLevelStartPlacesSoldiersPlayerAndHud()
 	{
-		Scene scene = Play.Start(Modes.Soldier, 1);
+		Play.Start(Modes.Soldier, 1);
 
 		Assert.Equal(3, EnemyManager.Instance.Enemies.Count);
 		Assert.Equal(new Vector3(0, 1.5f, 0), Player.transform.position);

@@ -10,7 +10,7 @@ public class PropTests
 	[Fact]
 	public void BulletCameraSlowsTimeFollowsTheBulletAndRestoresAll()
 	{
-		Scene scene = Play.Start(Modes.Soldier, 1);
+		Play.Start(Modes.Soldier, 1);
 		Host.Step();
 		GameObject bullet = GunManager.Instance.BulletPool[0];
 		bullet.SetActive(true);
@@ -158,7 +158,7 @@ public class PropTests
 		// Body's texture is 64 wide and Head's 32: Body's UVs fill the first two thirds.
 		Assert.All(mesh.uv.Take(4), uv => Assert.InRange(uv.x, 0, 2 / 3f));
 		Assert.All(mesh.uv.Skip(4), uv => Assert.InRange(uv.x, 2 / 3f, 1));
-		Assert.Equal(96, ((Texture2D)combined.sharedMaterial.mainTexture).width);
+		Assert.Equal(96, combined.sharedMaterial.mainTexture.width);
 		// Skinned by its bone, Head's first vertex is back where Head had it.
 		Assert.Equal(new Vector3(3, 2, 0), combined.bones[2].localToWorldMatrix.MultiplyPoint3x4(mesh.bindposes[2].MultiplyPoint3x4(mesh.vertices[4])));
 
@@ -167,7 +167,7 @@ public class PropTests
 		scene.Character.GetComponentInChildren<SkinnedMeshRenderer>().material.mainTexture = null;
 		Host.Step();
 		combined = scene.Character.GetComponent<SkinnedMeshRenderer>();
-		Assert.Equal(36, ((Texture2D)combined.sharedMaterial.mainTexture).width);
+		Assert.Equal(36, combined.sharedMaterial.mainTexture.width);
 		Assert.All(combined.sharedMesh.uv.Skip(4), uv => Assert.InRange(uv.x, 4 / 36f, 1));
 	}
 
