@@ -49,7 +49,6 @@ namespace UnityEngine
 		/// <summary>The nearest point on a side of the masked area nearest the source.</summary>
 		public static bool FindClosestEdge(Vector3 sourcePosition, out NavMeshHit hit, int areaMask)
 		{
-			hit = new NavMeshHit();
 			if (!SamplePosition(sourcePosition, out hit, float.MaxValue, areaMask))
 				return false;
 			Bounds box = Masked(areaMask).OrderBy(b => Vector3.Distance(b.ClosestPoint(sourcePosition), sourcePosition)).First();

@@ -36,8 +36,7 @@ namespace UnityEngine
 	{
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
 		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, maxDistance, layerMask);
+			return Raycast(origin, direction, out _, maxDistance, layerMask);
 		}
 
 		/// <summary>The nearest box hit within the distance, on a layer in the mask. Rays that start inside a box pass through it.</summary>
