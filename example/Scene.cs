@@ -288,16 +288,16 @@ public class Scene
 		return ship.gameObject;
 	}
 
-	RampController Ramp(string name, Transform ship, Vector3 hinge, float openAngle, LayerMask ground)
+	RampController Ramp(string name, Transform parent, Vector3 hinge, float openAngle, LayerMask ground)
 	{
-		RampController ramp = Add<RampController>(name, ship, hinge);
+		RampController ramp = Add<RampController>(name, parent, hinge);
 		ramp.FullOpenAngle = openAngle;
 		ramp.SelfMesh = ramp.gameObject.AddComponent<MeshFilter>();
 		ramp.SelfMesh.sharedMesh = BoxMesh(new Vector3(4, 0.5f, 6));
-		ramp.InitialAngle = -75;
+		ramp.InitialAngle = ramp.FullClosedAngle;
 		ramp.TimeToRaiseLower = 25;
 		ramp.GroundLayerMask = ground;
-		ramp.transform.localEulerAngles = new Vector3(-75, 0, 0);
+		ramp.transform.localEulerAngles = new Vector3(ramp.FullClosedAngle, 0, 0);
 		return ramp;
 	}
 
